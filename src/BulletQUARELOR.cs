@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class BulletQUARELOR : MonoBehaviour {
+
+	public GameObject rainBowFX;
+	public GameObject chaosFX;
+	public int DAMAGE = 10 ;
+
+	public void Start () {
+		
+	}
+
+	void OnCollisionEnter (Collision collision) {
+		GameObject other = collision.gameObject;
+		HealthQUARELOR health = other.GetComponent <HealthQUARELOR> ();
+		if (health != null) {
+			GameObject gO = Instantiate (chaosFX, collision.contacts[0].point, collision.transform.rotation) as GameObject;
+			health.TakeDamage (DAMAGE);
+		} 
+		else {
+			GameObject gO = Instantiate (rainBowFX, collision.contacts[0].point, collision.transform.rotation) as GameObject;
+		}
+		Destroy (gameObject);
+	}
+
+}
