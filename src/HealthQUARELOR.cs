@@ -31,6 +31,9 @@ public class HealthQUARELOR : MonoBehaviour {
 					transform.GetComponent <EnemyTowerQUARELOR> ().Death ();
 					StartCoroutine(WaitFor());
 				}
+				if (transform.GetComponent <EnemyControllerQUARELOR2> () != null) {
+					transform.GetComponent <EnemyControllerQUARELOR2> ().Death ();
+				}
 				
 				Destroy(gameObject);
 			}
