@@ -346,8 +346,11 @@ namespace UnityEngine {
 		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hitInfo) {
 			hitInfo = new RaycastHit ();
 			Vector3 d = direction.normalized;
+			if (d.magnitude == 0) {
+				return false;
+			}
 			float nearest = float.MaxValue;
-			foreach (Collider c in d.magnitude == 0 ? new List<Collider> () : Engine.Colliders ()) {
+			foreach (Collider c in Engine.Colliders ()) {
 				Vector3 toCenter = c.transform.position - origin;
 				float along = Vector3.Dot (toCenter, d);
 				float halfChord = c.radius * c.radius - (Vector3.Dot (toCenter, toCenter) - along * along);
