@@ -56,7 +56,7 @@ public class HealthQUARELOR : MonoBehaviour {
 	}
 
 	public void PickUpPackage(PackageQUARELOR p) {
-		currentHealth += p.HEALTH;
+		TakeDamage (-p.HEALTH);
 		if (currentHealth >= maxHealth) {
 			currentHealth = maxHealth;
 		}

@@ -71,6 +71,7 @@ public class RuleTests {
 		GameObject enemyPackage = UnityEngine.Object.Instantiate (package, new Vector3 (-20, 0.25f, -20), Quaternion.identity);
 		enemyPackage.GetComponent<PackageQUARELOR> ().PLAYER_PACKAGE = false;
 		UnityEngine.Object.Instantiate (enemyPackage, tank.transform.position + new Vector3 (1.2f, 0, 0), Quaternion.identity);
+		GameObject deadlyPackage = UnityEngine.Object.Instantiate (enemyPackage, new Vector3 (20, 0.25f, -20), Quaternion.identity);
 		tank.currentHealth = 50;
 		health.currentHealth = 90;
 		player.transform.position = package.transform.position + new Vector3 (0, 0, -1.2f);
@@ -80,6 +81,12 @@ public class RuleTests {
 		player.transform.position = enemyPackage.transform.position + new Vector3 (0, 0, -1.2f);
 		Game.Wait (0.1f);
 		Assert.Equal (75, health.currentHealth);
+		health.currentHealth = 20;
+		player.transform.position = deadlyPackage.transform.position + new Vector3 (0, 0, -1.2f);
+		Game.Wait (0.1f);
+		Assert.Equal (100, health.currentHealth);
+		Assert.Equal (5, player.NUM_OF_LIFE);
+		Assert.Equal (new Vector3 (0, 0.25f, 0), player.transform.position);
 		Assert.Equal (0, Game.Count ("HealthPackage"));
 	}
 
