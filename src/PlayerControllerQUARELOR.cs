@@ -37,7 +37,8 @@ public class PlayerControllerQUARELOR : MonoBehaviour
                                               "Level 2: Your objective is to destroy all enemy targets.",
                                               "Level 3: Your objective is to destroy all enemy targets.",
                                               "Level 4: Your objective is to destroy all enemy targets.",
-                                             "Level 5: Your objective is to destroy all enemy targets." };
+                                             "Level 5: Your objective is to destroy all enemy targets.",
+                                             "Level 6: Your objective is to destroy all enemy targets." };
     public RectTransform panelObjective;
     public Text lblLevelObjective;
     public Text txtOKButton;
