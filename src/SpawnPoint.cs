@@ -20,6 +20,7 @@ public class SpawnPoint : MonoBehaviour {
 	public AudioClip[] prefabClips;
 	private AudioSource myAudio;
 	public bool PLAY_VOICE_OVER;
+	private float cameraAngle;
 
 	// Use this for initialization
 	void Start () {
@@ -88,7 +89,8 @@ public class SpawnPoint : MonoBehaviour {
 		}
 
 		if (rotateCamera) {
-			myCamera.transform.RotateAround (visual.transform.position, Vector3.up, 10 * Time.deltaTime);
+			cameraAngle += 10 * Time.deltaTime;
+			myCamera.transform.RotateAround (visual.transform.position, Vector3.up, cameraAngle);
 		}
 	}
 

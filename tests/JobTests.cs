@@ -40,12 +40,15 @@ public class JobTests {
 		Game.Wait (0.1f);
 		Assert.True (Game.Find<EnemyTowerQUARELOR> ().TOWER3);
 		Transform camera = room.myCamera.transform;
-		Assert.InRange (Vector3.Distance (room.camPosition2.position, camera.position), 0, 0.5f);
+		Assert.Equal (room.camPosition2.position.y, camera.position.y, 3);
+		Assert.Equal (room.camPosition2.position.magnitude, camera.position.magnitude, 3);
 		Assert.InRange (Vector3.Dot (camera.forward, (Vector3.zero - camera.position).normalized), 0.99f, 1.01f);
 		Program.Run ("click NextItem");
 		Program.Run ("click NextItem");
 		Game.Wait (0.1f);
 		Assert.Contains ("Description: Tank:", Game.Screen);
+		Game.Wait (9);
+		Assert.InRange (Vector3.Distance (room.camPosition1.position, camera.position), 12, 16);
 		Program.Run ("click EndInfoRoom");
 		Assert.Equal ("training", Game.Scene);
 	}
