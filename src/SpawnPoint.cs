@@ -20,6 +20,7 @@ public class SpawnPoint : MonoBehaviour {
 	public AudioClip[] prefabClips;
 	private AudioSource myAudio;
 	public bool PLAY_VOICE_OVER;
+	private int voicedShip = -1;
 	private float cameraAngle;
 
 	// Use this for initialization
@@ -83,7 +84,8 @@ public class SpawnPoint : MonoBehaviour {
 		if (PLAY_VOICE_OVER) {
 			myAudio.clip = prefabClips [ship];
 			myAudio.loop = false;
-			if (!myAudio.isPlaying) {
+			if (voicedShip != ship) {
+				voicedShip = ship;
 				myAudio.Play ();
 			}
 		}
