@@ -13,6 +13,7 @@ using UnityEngine.UI;
 public static class Program {
 
 	public const float FRAME = 0.02f;
+	const string USAGE = "commands: click METHOD, tilt X Z, fire, wait SECONDS";
 
 	public static void Main () {
 		Scenes.Register ();
@@ -31,23 +32,33 @@ public static class Program {
 	public static string Run (string line) {
 		string[] words = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
 		int frames = 1;
+		float x = 0, z = 0;
 		switch (words [0]) {
 		case "click":
+			if (words.Length < 2) {
+				return USAGE;
+			}
 			if (!Click (words [1])) {
 				return "no button " + words [1] + " here";
 			}
 			break;
 		case "tilt":
-			Input.acceleration = new Vector3 (Number (words [1]), 0, Number (words [2]));
+			if (words.Length < 3 || !Number (words [1], out x) || !Number (words [2], out z)) {
+				return USAGE;
+			}
+			Input.acceleration = new Vector3 (x, 0, z);
 			break;
 		case "fire":
 			Input.Press (KeyCode.Space);
 			break;
 		case "wait":
-			frames = (int)Math.Round (Number (words [1]) / FRAME);
+			if (words.Length < 2 || !Number (words [1], out x)) {
+				return USAGE;
+			}
+			frames = (int)Math.Round (x / FRAME);
 			break;
 		default:
-			return "commands: click METHOD, tilt X Z, fire, wait SECONDS";
+			return USAGE;
 		}
 		for (int i = 0; i < frames && !Engine.quitRequested; i++) {
 			Engine.Step (FRAME);
@@ -69,8 +80,8 @@ public static class Program {
 		return false;
 	}
 
-	static float Number (string word) {
-		return float.Parse (word, CultureInfo.InvariantCulture);
+	static bool Number (string word, out float number) {
+		return float.TryParse (word, NumberStyles.Float, CultureInfo.InvariantCulture, out number);
 	}
 
 	public static string Screen () {

@@ -76,6 +76,9 @@ public class JobTests {
 		PlayerControllerQUARELOR player = Game.Play ("level_1");
 		AudioSource engine = player.GetComponent<AudioSource> ();
 		Assert.Equal ("engine_idle", engine.clip.name);
+		Assert.StartsWith ("commands:", Program.Run ("click"));
+		Assert.StartsWith ("commands:", Program.Run ("tilt 0"));
+		Assert.StartsWith ("commands:", Program.Run ("wait x"));
 		Program.Run ("tilt 0 -1");
 		Game.Wait (0.5f);
 		Assert.InRange (player.transform.position.z, 4.3f, 4.9f);
