@@ -27,7 +27,7 @@ public class BomberController : MonoBehaviour {
 	}
 
 	void CmdDropBomb () {
-		var bomb = (GameObject) Instantiate (bombPrefab, transform.position, transform.rotation);
+		var bomb = Instantiate (bombPrefab, transform.position, transform.rotation);
 		bomb.GetComponent <Rigidbody> ().velocity = Vector3.down * 20.0f;
 		Destroy (bomb, 2.0f);
 	}

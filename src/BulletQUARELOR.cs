@@ -14,11 +14,11 @@ public class BulletQUARELOR : MonoBehaviour {
 		GameObject other = collision.gameObject;
 		HealthQUARELOR health = other.GetComponent <HealthQUARELOR> ();
 		if (health != null) {
-			GameObject gO = Instantiate (chaosFX, collision.contacts[0].point, collision.transform.rotation) as GameObject;
+			Instantiate (chaosFX, collision.contacts[0].point, collision.transform.rotation);
 			health.TakeDamage (DAMAGE);
 		} 
 		else {
-			GameObject gO = Instantiate (rainBowFX, collision.contacts[0].point, collision.transform.rotation) as GameObject;
+			Instantiate (rainBowFX, collision.contacts[0].point, collision.transform.rotation);
 		}
 		Destroy (gameObject);
 	}

@@ -81,7 +81,7 @@ public class EnemyAirTankControllerQUARELOR : MonoBehaviour {
 	}
 	
 	void CmdFire () {
-		var bullet = (GameObject) Instantiate (bulletPrefab, bulletSpawn.position, bulletSpawn.rotation);
+		var bullet = Instantiate (bulletPrefab, bulletSpawn.position, bulletSpawn.rotation);
 		bullet.GetComponent <Rigidbody> ().velocity = bullet.transform.forward * 23.0f;
 		bullet.GetComponent <MeshRenderer> ().material.color = Color.green;
 		Destroy (bullet, 2.0f);

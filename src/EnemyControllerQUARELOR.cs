@@ -82,7 +82,7 @@ public class EnemyControllerQUARELOR : MonoBehaviour {
 	}
 	
 	void CmdFire () {
-		var bullet = (GameObject) Instantiate (bulletPrefab, bulletSpawn.position, bulletSpawn.rotation);
+		var bullet = Instantiate (bulletPrefab, bulletSpawn.position, bulletSpawn.rotation);
 		bullet.GetComponent <Rigidbody> ().velocity = bullet.transform.forward * 6.0f;
 		bullet.GetComponent <MeshRenderer> ().material.color = Color.red;
 		Destroy (bullet, 2.0f);

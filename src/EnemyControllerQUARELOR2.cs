@@ -95,7 +95,7 @@ public class EnemyControllerQUARELOR2 : MonoBehaviour {
 
 	IEnumerator CmdFire () {
 		for (int i = 0; i < bulletSpawn.Length; i++) {
-			var bullet = (GameObject)Instantiate (bulletPrefab, bulletSpawn [i].position, bulletSpawn [i].rotation);
+			var bullet = Instantiate (bulletPrefab, bulletSpawn [i].position, bulletSpawn [i].rotation);
 			bullet.GetComponent <Rigidbody> ().velocity = bullet.transform.forward * 13.0f;
 			bullet.GetComponent <MeshRenderer> ().material.color = Color.green;
 			BulletQUARELOR enemyBullet = bullet.GetComponent <BulletQUARELOR> ();
@@ -106,11 +106,11 @@ public class EnemyControllerQUARELOR2 : MonoBehaviour {
 	}
 
 	public void Death() {
-		GameObject gF = Instantiate (deathFX, transform.position, transform.rotation) as GameObject;
+		Instantiate (deathFX, transform.position, transform.rotation);
 		if (HAVE_GIFT) {
-			GameObject fX = Instantiate (giftFX, new Vector3(transform.position.x, 1, transform.position.z), transform.rotation) as GameObject;
-			GameObject pF = Instantiate (gift, transform.position, transform.rotation) as GameObject;
-			PlayerDroneQUARELOR giftDrone = pF.GetComponent <PlayerDroneQUARELOR> ();
+			Instantiate (giftFX, new Vector3(transform.position.x, 1, transform.position.z), transform.rotation);
+			GameObject giftObject = Instantiate (gift, transform.position, transform.rotation);
+			PlayerDroneQUARELOR giftDrone = giftObject.GetComponent <PlayerDroneQUARELOR> ();
 			giftDrone.GIFT = true;
 		}
 	}

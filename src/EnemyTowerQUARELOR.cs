@@ -122,7 +122,7 @@ public class EnemyTowerQUARELOR : MonoBehaviour {
 
 	void CmdFire () {
 		for (int i = 0; i < bulletSpawn.Length; i++) {
-			var bullet = (GameObject)Instantiate (bulletPrefab, bulletSpawn [i].position, bulletSpawn [i].rotation);
+			var bullet = Instantiate (bulletPrefab, bulletSpawn [i].position, bulletSpawn [i].rotation);
 			bullet.GetComponent <Rigidbody> ().velocity = bullet.transform.forward * 6.0f;
 			bullet.GetComponent <MeshRenderer> ().material.color = Color.red;
 			Destroy (bullet, 2.0f);
@@ -130,7 +130,7 @@ public class EnemyTowerQUARELOR : MonoBehaviour {
 	}
 	
 	void CmdTowerFire () {
-		var bullet = (GameObject)Instantiate (bulletPrefab, towerHeadBulletSpawn [0].position, towerHeadBulletSpawn [0].rotation);
+		var bullet = Instantiate (bulletPrefab, towerHeadBulletSpawn [0].position, towerHeadBulletSpawn [0].rotation);
 		bullet.GetComponent <Rigidbody> ().velocity = bullet.transform.forward * 13.0f;
 		bullet.GetComponent <MeshRenderer> ().material.color = Color.green;
 		Destroy (bullet, 2.0f);
@@ -138,7 +138,7 @@ public class EnemyTowerQUARELOR : MonoBehaviour {
 	
 	void CmdFireSuperBomb () {
 		for (int i = 0; i < towerHeadSuperBomb.Length; i++) {
-			var bullet = (GameObject)Instantiate (SuperBombPrefab, towerHeadSuperBomb [i].position, towerHeadSuperBomb [i].rotation);
+			var bullet = Instantiate (SuperBombPrefab, towerHeadSuperBomb [i].position, towerHeadSuperBomb [i].rotation);
 			bullet.GetComponent <Rigidbody> ().velocity = bullet.transform.forward * 13.0f;
 			SuperBombQUARELOR superBomb = bullet.GetComponent <SuperBombQUARELOR> ();
 			superBomb.INFO_ROOM = INFO_ROOM;
@@ -151,11 +151,11 @@ public class EnemyTowerQUARELOR : MonoBehaviour {
 	}
 
 	public void Death() {
-		GameObject gF = Instantiate (deathFX, transform.position, transform.rotation) as GameObject;
+		Instantiate (deathFX, transform.position, transform.rotation);
 		if (HAVE_GIFT) {
-			GameObject fX = Instantiate (giftFX, new Vector3(transform.position.x, 1, transform.position.z), transform.rotation) as GameObject;
-			GameObject pF = Instantiate (gift, transform.position, transform.rotation) as GameObject;
-			PlayerDroneQUARELOR giftDrone = pF.GetComponent <PlayerDroneQUARELOR> ();
+			Instantiate (giftFX, new Vector3(transform.position.x, 1, transform.position.z), transform.rotation);
+			GameObject giftObject = Instantiate (gift, transform.position, transform.rotation);
+			PlayerDroneQUARELOR giftDrone = giftObject.GetComponent <PlayerDroneQUARELOR> ();
 			giftDrone.GIFT = true;
 		}
 	}

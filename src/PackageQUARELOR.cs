@@ -12,7 +12,7 @@ public class PackageQUARELOR : MonoBehaviour {
 		package.HEALTH = HEALTH;
 		if (PLAYER_PACKAGE) {
 			if (collision.transform.tag.Equals ("Player")) {
-				GameObject gO = Instantiate (healFX, collision.transform.position, collision.transform.rotation) as GameObject;
+				Instantiate (healFX, collision.transform.position, collision.transform.rotation);
 				HealthQUARELOR health = collision.transform.GetComponent <HealthQUARELOR> ();
 				health.PickUpPackage (package);
 				Destroy (transform.gameObject);
@@ -22,7 +22,7 @@ public class PackageQUARELOR : MonoBehaviour {
 			health.PickUpPackage (package);
 			Destroy (transform.gameObject);
 		}  else if (collision.transform.tag.Equals ("Player")) {
-			GameObject gO = Instantiate (healFX, collision.transform.position, collision.transform.rotation) as GameObject;
+			Instantiate (healFX, collision.transform.position, collision.transform.rotation);
 			package.HEALTH = -HEALTH;
 			HealthQUARELOR health = collision.transform.GetComponent <HealthQUARELOR> ();
 			health.PickUpPackage (package);

@@ -460,7 +460,7 @@ public class PlayerControllerQUARELOR : MonoBehaviour
 
     void CmdFire()
     {
-        GameObject bullet = Instantiate(bulletPrefab, bulletSpawn.position, bulletSpawn.rotation) as GameObject;
+        GameObject bullet = Instantiate(bulletPrefab, bulletSpawn.position, bulletSpawn.rotation);
         bullet.GetComponent<Rigidbody>().velocity = bullet.transform.forward * 13;
         bullet.GetComponent<MeshRenderer>().material.color = Color.blue;
         Destroy(bullet, 2.0f);
@@ -487,7 +487,7 @@ public class PlayerControllerQUARELOR : MonoBehaviour
     {
         if (playerDroneList.Count < MAX_DRONES)
         {
-            GameObject playerDrone = Instantiate(dronePrefab, playerDroneSP.transform.position, playerDroneSP.transform.rotation) as GameObject;
+            GameObject playerDrone = Instantiate(dronePrefab, playerDroneSP.transform.position, playerDroneSP.transform.rotation);
             playerDroneList.Add(playerDrone);
             txtNumberofDronesAvailable.text = string.Format("<b>{0}</b>", MAX_DRONES - playerDroneList.Count);
             numberOfDrones++;
@@ -674,7 +674,7 @@ public class PlayerControllerQUARELOR : MonoBehaviour
         {
             if (myBomber == null)
             {
-                myBomber = Instantiate(bomber, new Vector3(50, 20, 20), Quaternion.identity) as GameObject;
+                myBomber = Instantiate(bomber, new Vector3(50, 20, 20), Quaternion.identity);
             }
             BomberController bc = myBomber.GetComponent<BomberController>();
             bc.tankPosition = this.gameObject.transform;

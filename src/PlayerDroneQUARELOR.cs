@@ -50,7 +50,7 @@ public class PlayerDroneQUARELOR : MonoBehaviour {
 	}
 
 	void CmdFire () {
-		var bullet = (GameObject) Instantiate (bulletPrefab, bulletSpawn.position, bulletSpawn.rotation);
+		var bullet = Instantiate (bulletPrefab, bulletSpawn.position, bulletSpawn.rotation);
 		bullet.GetComponent <Rigidbody> ().velocity = bullet.transform.forward * 13.0f;
 		bullet.GetComponent <MeshRenderer> ().material.color = Color.blue;
 		Destroy (bullet, 2.0f);

@@ -26,7 +26,7 @@ public class SpawnPoint : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		myAudio = GetComponent <AudioSource> ();
-		visual = Instantiate(prefab[ship], spawnLocation.transform.position, spawnLocation.transform.rotation) as GameObject;
+		visual = Instantiate(prefab[ship], spawnLocation.transform.position, spawnLocation.transform.rotation);
 		if (visual.GetComponent <EnemyControllerQUARELOR> () != null) {
 			EnemyControllerQUARELOR enemy = visual.GetComponent <EnemyControllerQUARELOR> ();
 			enemy.INFO_ROOM = true;
@@ -57,9 +57,9 @@ public class SpawnPoint : MonoBehaviour {
 		}
 		if (visual == null) {
 			if (ship == 5) {
-				visual = Instantiate(prefab[ship], spawnLocation.transform.position + Vector3.up, spawnLocation.transform.rotation) as GameObject;
+				visual = Instantiate(prefab[ship], spawnLocation.transform.position + Vector3.up, spawnLocation.transform.rotation);
 			} else {
-				visual = Instantiate(prefab[ship], spawnLocation.transform.position , spawnLocation.transform.rotation) as GameObject;
+				visual = Instantiate(prefab[ship], spawnLocation.transform.position , spawnLocation.transform.rotation);
 			}
 
 			if (visual.GetComponent <EnemyControllerQUARELOR> () != null) {

@@ -11,7 +11,7 @@ public class SuperBombQUARELOR : MonoBehaviour {
 		if (health != null && !INFO_ROOM) {
 			health.TakeDamage (DAMAGE);
 		}
-		GameObject gO = Instantiate (superBombFX, collision.contacts[0].point, collision.transform.rotation) as GameObject;
+		Instantiate (superBombFX, collision.contacts[0].point, collision.transform.rotation);
 		Destroy (gameObject);
 	}
 }
