@@ -88,8 +88,7 @@ public class EnemyAirTankControllerQUARELOR : MonoBehaviour {
 	}
 	
 	void OnCollisionEnter (Collision collision) {
-		Transform tile = collision.transform;
-		if (tile.tag.Equals ("Bullet")) {
+		if (collision.transform.tag.Equals ("Bullet")) {
 			myAudio.PlayOneShot (soundFX [0], 0.5f);
 		}
 	}

@@ -19,8 +19,7 @@ public class PlayerBaracadeQUARELOR : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter (Collider other) {
-		Transform tile = other.transform;
-		if (tile.tag.Equals ("Enemy")) {
+		if (other.transform.tag.Equals ("Enemy")) {
 			Debug.Log("Creating the barracade ...");
 			barracade.SetActive (true);
 			coolOffTime = Time.time + coolOff;
