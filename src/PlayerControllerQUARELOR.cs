@@ -322,8 +322,8 @@ public class PlayerControllerQUARELOR : MonoBehaviour
         txtScore.text = string.Format("Kills: {0}", (totalNumberOfEnemyTanks - enemyTankList.Length) + (totalNumberOfEnemyTowers - enemyTowerList.Length));
         txtDied.text = string.Format("Died: {0}", numberOfDeath);
 
-        float barracadeCooloff = timeForBomberCoolOff - Time.time;
-        if (barracadeCooloff <= 0)
+        float bomberCoolOff = timeForBomberCoolOff - Time.time;
+        if (bomberCoolOff <= 0)
         {
             butBomber.GetComponent<Animator>().enabled = true;
             butBomber.gameObject.GetComponentInChildren<Text>().text = string.Format("READY!");
