@@ -343,7 +343,7 @@ public class PlayerControllerQUARELOR : MonoBehaviour
         {
             scoreBullets = numberOfBullets;
             scoreDrones = numberOfDrones / (MAX_DRONES != 0 ? MAX_DRONES : 3);
-            scoreHealth = 100 - myHealth.currentHealth;
+            scoreHealth = HealthQUARELOR.maxHealth - myHealth.currentHealth;
             scoreSum = scoreBullets + scoreDrones + scoreHealth + numberOfHelp + numberOfDeath;
             finalScore = Time.timeSinceLevelLoad * (totalNumberOfEnemyTanks + totalNumberOfEnemyTowers) - scoreSum;
             panelObjective.gameObject.SetActive(true);
