@@ -400,7 +400,7 @@ public class PlayerControllerQUARELOR : MonoBehaviour
 
             }
         }
-        score = 1f - ((float)(enemyTankList.Length + enemyTowerList.Length) / (float)(totalNumberOfEnemyTanks + totalNumberOfEnemyTowers));
+        score = 1f - ((float)(enemyTankList.Length + enemyTowerList.Length) / (totalNumberOfEnemyTanks + totalNumberOfEnemyTowers));
         Debug.Log(score);
         PlayerPrefs.SetString("score", score.ToString());
         if (score >= 0.1f)
