@@ -1,4 +1,4 @@
-// The rules and branches that the jobs rest on, related cases grouped.
+// The rules and branches that the features rest on, related cases grouped.
 using System;
 using System.Linq;
 using UnityEngine;

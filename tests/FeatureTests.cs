@@ -1,11 +1,11 @@
-// One test a job of shared/JOBS.md, started as the game starts it, on the scenes that the example builds.
+// One test a feature of the game, started as the game starts it, on the scenes that the example builds.
 using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class JobTests {
+public class FeatureTests {
 
 	[Fact]
 	public void MainMenuKeepsOneGameMasterAndSetsTheMusicForEachScene () {
