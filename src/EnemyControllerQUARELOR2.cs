@@ -62,7 +62,7 @@ public class EnemyControllerQUARELOR2 : MonoBehaviour {
 				transform.rotation = Quaternion.Slerp (transform.rotation, Quaternion.LookRotation (toTarget), 0.1f);
 				float playerToEnemyDistance = Vector3.Distance (transform.position, playerToAttack.transform.position);
 				
-				if (playerToEnemyDistance < 15.0f) {
+				if (playerToEnemyDistance < SIGHT_FIELD) {
 					Debug.DrawRay (transform.position, toTarget.normalized * 10, Color.magenta);
 					RaycastHit hit;
 					if (Physics.Raycast (transform.position, toTarget.normalized * 10, out hit)) {
